@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MissionTextButton : MonoBehaviour
+{
+    void OnEnable()
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class MultiMission : MonoBehaviour
+{
+    [SerializeField]
+    public Mission[] multiMission;
+}
