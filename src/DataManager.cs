@@ -77,7 +77,7 @@ public class DataManager : MonoBehaviour, IManager
         currentLevel = 1;
         // Debug builds start with maxLevel 64, and release builds start with 1.
         maxLevel = Debug.isDebugBuild ? 64 : 1;
-		steeringType="Arrow";
+		steeringType="Arrows";
     }
 
     [ContextMenu("Clear prefs")]

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Day and night assets are held here; SetDaytime applies nothing.
+/// Day and night assets are held here; SetDaytime switches the skybox and the two object groups.
 /// </summary>
 public class DaytimeManager : MonoBehaviour
 {
@@ -18,5 +18,8 @@ public class DaytimeManager : MonoBehaviour
 
     public void SetDaytime(Daytime daytime)
     {
+        RenderSettings.skybox = daytime == Daytime.Day ? daySky : nightSky;
+        dayObjects.SetActive(daytime == Daytime.Day);
+        nightObjects.SetActive(daytime == Daytime.Night);
     }
 }

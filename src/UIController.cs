@@ -8,6 +8,11 @@ public class UIController : MonoBehaviour
     [SerializeField] GameObject levelsMenu;
     [SerializeField] GameObject loadingMenu;
 
+    private void Start()
+    {
+        Initialize();
+    }
+
     /// <summary>
     /// Only the start menu is shown at startup.
     /// </summary>

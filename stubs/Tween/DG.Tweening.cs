@@ -1,0 +1,2 @@
+// Stand-in for the tween library's namespace, which MultiMissionManager imports and does not use.
+namespace DG.Tweening { }
