@@ -39,7 +39,7 @@ public static class Scenes
         EngineHost.RegisterScene("Game", Game);
     }
 
-    static void Menu()
+    public static void Menu()
     {
         var data = Make("Data Container", null, true, typeof(DataManager));
         var canvas = Make("Canvas");
@@ -81,7 +81,7 @@ public static class Scenes
         return panel;
     }
 
-    static void Game()
+    public static void Game()
     {
         // The level objects: a start point, checkpoints and finish zones for each sub-mission.
         var world = Make("World");

@@ -136,6 +136,7 @@ namespace UnityEngine
             if (!script.awoken)
             {
                 script.awoken = true;
+                Object.Fill(script);
                 Call(script, "Awake", null);
             }
             else if (!again) return;

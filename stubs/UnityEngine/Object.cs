@@ -168,7 +168,7 @@ namespace UnityEngine
             var fields = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly
+                    .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly
                         && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
             return fieldCache[type] = fields.ToArray();
         }
