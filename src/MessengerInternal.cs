@@ -6,12 +6,12 @@ using System.Linq;
 /// Registry behind the Messenger classes: handlers of every delegate shape, kept per event name in
 /// the order they were added.
 /// </summary>
-static internal class MessengerInternal {
+internal static class MessengerInternal {
 
     /// <summary>
     /// Broadcasts that name no mode need at least one listener.
     /// </summary>
-    public static readonly MessengerMode DEFAULT_MODE = MessengerMode.REQUIRE_LISTENER;
+    public const MessengerMode DEFAULT_MODE = MessengerMode.REQUIRE_LISTENER;
 
     static readonly Dictionary<string, List<Delegate>> eventTable = new Dictionary<string, List<Delegate>>();
 

@@ -95,26 +95,26 @@ namespace UnityEngine
         // Destroys every object, as a new start of the host does; registered scenes stay.
         public static void Reset()
         {
+            Unload();
+            pendingScene = loadedScene = null;
+            Time.timeScale = 1f;
+            Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = fixedTime = 0f;
+        }
+
+        static void Unload()
+        {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-            objects.Clear();
             coroutines.Clear();
             timers.Clear();
             pendingDestroys.Clear();
             Physics.Clear();
-            pendingScene = loadedScene = null;
-            Time.timeScale = 1f;
-            Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = fixedTime = 0f;
         }
 
         static void DoLoadScene()
         {
             string name = pendingScene;
             pendingScene = null;
-            foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
-            coroutines.Clear();
-            timers.Clear();
-            pendingDestroys.Clear();
-            Physics.Clear();
+            Unload();
             loadedScene = name;
             loading = true;
             try { scenes[name](); }
