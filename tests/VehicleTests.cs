@@ -59,6 +59,15 @@ public class VehicleTests : EngineTest, IDisposable
         return zone;
     }
 
+    // One second of the tower's axis at full turns the tower by its 10 degrees a second.
+    static void TurnTower(string axis, Transform tower)
+    {
+        CrossPlatformInputManager.SetAxis(axis, 1);
+        EngineHost.Step(1f);
+        CrossPlatformInputManager.SetAxis(axis, 0);
+        Assert.Equal(10f, tower.eulerAngles.y, 0);
+    }
+
     static float Signed(float angle)
     {
         return angle > 180 ? angle - 360 : angle;
@@ -96,10 +105,7 @@ public class VehicleTests : EngineTest, IDisposable
         Regime(excavator, PlayerManager.PlayerState.NonDrive);
         excavator.SetActive(true);
 
-        CrossPlatformInputManager.SetAxis("ExcavatorHorizontal", 1);
-        EngineHost.Step(1f);
-        CrossPlatformInputManager.SetAxis("ExcavatorHorizontal", 0);
-        Assert.Equal(10f, tower.transform.eulerAngles.y, 0);
+        TurnTower("ExcavatorHorizontal", tower.transform);
         armBar.value = 1;
         EngineHost.Step(1f);
         Assert.True(sound.isPlaying);
@@ -173,10 +179,7 @@ public class VehicleTests : EngineTest, IDisposable
 
         boomBar.value = armBar.value = 1;
         ropeBar.value = 0;
-        CrossPlatformInputManager.SetAxis("CraneHorizontal", 1);
-        EngineHost.Step(1f);
-        CrossPlatformInputManager.SetAxis("CraneHorizontal", 0);
-        Assert.Equal(10f, tower.transform.eulerAngles.y, 0);
+        TurnTower("CraneHorizontal", tower.transform);
         Assert.True(sound.isPlaying);
         EngineHost.Step(14f);
         Assert.InRange(Signed(boom.transform.localEulerAngles.z), 70f, 70.3f);
@@ -232,10 +235,7 @@ public class VehicleTests : EngineTest, IDisposable
         Regime(crane, PlayerManager.PlayerState.NonDrive);
         crane.SetActive(true);
 
-        CrossPlatformInputManager.SetAxis("CraneTowerHorizontal", 1);
-        EngineHost.Step(1f);
-        CrossPlatformInputManager.SetAxis("CraneTowerHorizontal", 0);
-        Assert.Equal(10f, tower.transform.eulerAngles.y, 0);
+        TurnTower("CraneTowerHorizontal", tower.transform);
         Assert.True(sound.isPlaying);
         EngineHost.Step(6f);
         Assert.InRange(trolley.transform.localPosition.z, 10f, 10.1f);
@@ -351,10 +351,7 @@ public class VehicleTests : EngineTest, IDisposable
         Regime(pump, PlayerManager.PlayerState.NonDrive);
         pump.SetActive(true);
 
-        CrossPlatformInputManager.SetAxis("ConcretePumpHorizontal", 1);
-        EngineHost.Step(1f);
-        CrossPlatformInputManager.SetAxis("ConcretePumpHorizontal", 0);
-        Assert.Equal(10f, tower.transform.eulerAngles.y, 0);
+        TurnTower("ConcretePumpHorizontal", tower.transform);
         Assert.True(sound.isPlaying);
         EngineHost.Step(2f);
         Assert.InRange(Signed(arm.transform.localEulerAngles.x), 44.4f, 45f);
