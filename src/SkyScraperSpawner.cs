@@ -45,7 +45,7 @@ public class SkyScraperSpawner : MonoBehaviour
                 floorOffset = Floors[1].transform.localPosition.z - Floors[0].transform.localPosition.z;
             }
 
-            for (int i = currentFloor; i < countFloor; i++)
+            for (int i = currentFloor; i < _count; i++)
             {
                 _temp = (GameObject) Instantiate(Floors[index], Vector3.zero, Floors[index].transform.rotation);
                 _temp.transform.parent = parent;

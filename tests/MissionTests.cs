@@ -223,5 +223,10 @@ public class MissionTests : EngineTest
         spawner.Clear();
         EngineHost.Frame(0.02f);
         Assert.Equal(3, spawner.transform.childCount);
+
+        // Spawn(n) makes floors up to n, not up to countFloor.
+        spawner.countFloor = 5;
+        spawner.Spawn(2);
+        Assert.Equal(5, spawner.transform.childCount);
     }
 }
