@@ -149,8 +149,8 @@ public static class Scenes
         for (int i = 0; i < types.Length; i++)
         {
             var vehicleInterface = Make(types[i] + " Interface", drive.transform, true, typeof(VehicleInterface)).GetComponent<VehicleInterface>();
-            driveParts[i] = Make("Pedals", vehicleInterface.transform, true, typeof(Image));
-            nonDriveParts[i] = Make("Manipulators", vehicleInterface.transform, true, typeof(Image));
+            driveParts[i] = Make("Pedals", vehicleInterface.transform, false, typeof(Image));
+            nonDriveParts[i] = Make("Manipulators", vehicleInterface.transform, false, typeof(Image));
             vehicleInterface.vehicleType = types[i];
             vehicleInterface.driveInterfaces = new[] { new DriveInterface { driveParts = new[] { driveParts[i] } } };
             vehicleInterface.nonDriveInterfaces = new[] { new NonDriveInterface { changeCamera = true, nonDriveParts = new[] { nonDriveParts[i] } } };

@@ -307,6 +307,9 @@ public class GameSceneTests : EngineTest
         var cameras = Scenes.mainCamera.GetComponent<RCCCamManager>();
         GameObject vehicleAudio = Player.Find("All Audio Sources").gameObject;
         Image regimeImage = Scenes.regimeButton.GetComponent<Image>();
+        // Only the truck's drive parts show; the mixer's stay hidden.
+        Assert.Equal(new[] { true, false, false, false },
+            new[] { Scenes.driveParts[0], Scenes.nonDriveParts[0], Scenes.driveParts[1], Scenes.nonDriveParts[1] }.Select(p => p.activeSelf));
 
         Scenes.regimeButton.GetComponent<SwitchRegimeButton>().Click();
         Scenes.gui.SwitchRegime(0);
