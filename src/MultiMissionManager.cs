@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.UI;
 
 /// <summary>
@@ -181,8 +182,8 @@ public class MultiMissionManager : MonoBehaviour
         Managers.Game.guiController.ShowWinPanel();
 
         // The unlocked level rises only when the highest unlocked level is won. It is capped by
-        // the mission count of the current location.
-        if (Managers.Data.currentLevel == Managers.Data.maxLevel && Managers.Data.maxLevel < currentLocation.NMissions.Length)
+        // the mission count of all locations, since levels are numbered across them.
+        if (Managers.Data.currentLevel == Managers.Data.maxLevel && Managers.Data.maxLevel < listLocation.Sum(location => location.NMissions.Length))
         {
             Managers.Data.IncreaseMaxLevel();
         }
@@ -226,7 +227,7 @@ public class MultiMissionManager : MonoBehaviour
             if (Debug.isDebugBuild) Debug.Log("Current Mission: " + (missionIndex + 1) + "/" + progress + "\nProgress: " + currentProgress + "/" + thisSpecialMission.progressToFinish);
         } else
         {
-            progress = thisMission.progressToFinish;
+            progress = 1;
             curProggess = (thisMission.progressToFinish >= progress) ? missionIndex + 1 : currentProgress;
             if (Debug.isDebugBuild) Debug.Log("Current Mission: " + (missionIndex + 1) + "/" + progress + "\nProgress: " + currentProgress + "/" + thisMission.progressToFinish);
         }

@@ -11,8 +11,8 @@ public class MissionTests : EngineTest
     Transform playerPoint, finishPoint;
     NMultiMission firstLocation, secondLocation;
 
-    // The example's game scene with two locations run by MultiMissionManager: one warm-up mission,
-    // then a loading mission of one pipe from base A to base B.
+    // The example's game scene with two locations run by MultiMissionManager: a plain warm-up
+    // mission of three actions at base A, then a loading mission of one pipe from base A to base B.
     void BuildLocations()
     {
         Scenes.Game();
@@ -53,7 +53,8 @@ public class MissionTests : EngineTest
         building.stages = new[] { new BuildingScript.Stage(), new BuildingScript.Stage { objectsToActivate = new[] { firstFloor } } };
 
         firstLocation = Make("Location 1", null, true, typeof(NMultiMission)).GetComponent<NMultiMission>();
-        firstLocation.NMissions = new[] { new NMultiMission.NMission("Warm-up") };
+        firstLocation.NMissions = new[] { new NMultiMission.NMission("Warm-up") { missionType = MissionManager.MissionType.Truck, progressToFinish = 3,
+            bases = new[] { new NMultiMission.Bases { basePoint = baseA.GetComponent<BaseScript>() } } } };
         secondLocation = Make("Location 2", null, true, typeof(NMultiMission)).GetComponent<NMultiMission>();
         secondLocation.NMissions = new[] { new NMultiMission.NMission("Pipes") {
             missionType = MissionManager.MissionType.Truck,
@@ -98,6 +99,19 @@ public class MissionTests : EngineTest
         Assert.True(placed.activeSelf);
         Assert.True(Scenes.winPanel.activeSelf);
         Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void J13_PlainMissionIsOneSubTaskAndItsWinOpensTheNextLocation()
+    {
+        EngineHost.RegisterScene("Game", BuildLocations);
+        StartLevel(1);
+        ActionDone("any");
+        ActionDone("any");
+        Assert.False(Scenes.winPanel.activeSelf);
+        ActionDone("any");
+        Assert.True(Scenes.winPanel.activeSelf);
+        Assert.Equal(2, Managers.Data.maxLevel);
     }
 
     [Fact]
