@@ -311,23 +311,18 @@ public class GameSceneTests : EngineTest
         Assert.Equal(new[] { true, false, false, false },
             new[] { Scenes.driveParts[0], Scenes.nonDriveParts[0], Scenes.driveParts[1], Scenes.nonDriveParts[1] }.Select(p => p.activeSelf));
 
-        Scenes.regimeButton.GetComponent<SwitchRegimeButton>().Click();
-        Scenes.gui.SwitchRegime(0);
-        Assert.Equal(PlayerManager.PlayerState.NonDrive, Managers.Player.driveRegime);
-        Assert.True(Scenes.nonDriveParts[0].activeSelf);
-        Assert.False(Scenes.driveParts[0].activeSelf);
-        Assert.Equal(RCCCamManager.CameraView.NonDrive, cameras.view);
-        Assert.False(vehicleAudio.activeSelf);
-        Assert.Same(Scenes.driveSprite, regimeImage.sprite);
-
-        Scenes.regimeButton.GetComponent<SwitchRegimeButton>().Click();
-        Scenes.gui.SwitchRegime(0);
-        Assert.Equal(PlayerManager.PlayerState.Drive, Managers.Player.driveRegime);
-        Assert.True(Scenes.driveParts[0].activeSelf);
-        Assert.False(Scenes.nonDriveParts[0].activeSelf);
-        Assert.Equal(RCCCamManager.CameraView.Default, cameras.view);
-        Assert.True(vehicleAudio.activeSelf);
-        Assert.Same(Scenes.nonDriveSprite, regimeImage.sprite);
+        // The first click turns to NonDrive, the second back to Drive.
+        foreach (bool drive in new[] { false, true })
+        {
+            Scenes.regimeButton.GetComponent<SwitchRegimeButton>().Click();
+            Scenes.gui.SwitchRegime(0);
+            Assert.Equal(drive ? PlayerManager.PlayerState.Drive : PlayerManager.PlayerState.NonDrive, Managers.Player.driveRegime);
+            Assert.Equal(drive, Scenes.driveParts[0].activeSelf);
+            Assert.Equal(!drive, Scenes.nonDriveParts[0].activeSelf);
+            Assert.Equal(drive ? RCCCamManager.CameraView.Default : RCCCamManager.CameraView.NonDrive, cameras.view);
+            Assert.Equal(drive, vehicleAudio.activeSelf);
+            Assert.Same(drive ? Scenes.nonDriveSprite : Scenes.driveSprite, regimeImage.sprite);
+        }
     }
 
     [Fact]
