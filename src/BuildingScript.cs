@@ -96,21 +96,7 @@ public class BuildingScript : MonoBehaviour
             SetStage(0);
             return;
         }
-        //если равно 0, то выводит первый элемент
-        if (_stage == 0)
-        {
-            if (stages[0].objectsToActivate.Length > 0)
-            {
-                for (int j = 0; j < stages[0].objectsToActivate.Length; j++)
-                {
-                    if (stages[0].objectsToActivate[j])
-                    {
-                        stages[0].objectsToActivate[j].SetActive(true);
-                    }
-                }
-            }
-        }
-        else if (currentStage < _stage)
+        if (currentStage < _stage)
         {
             // Starts at the current stage, so that stage is reapplied. For example, going from 1
             // to 3 applies stages 1, 2 and 3.
@@ -164,6 +150,31 @@ public class BuildingScript : MonoBehaviour
                         {
                             stages[i].objectsToDeactivate[j].SetActive(true);
                         }
+                    }
+                }
+            }
+        }
+        //если равно 0, то выводит первый элемент
+        // Stage 0 is applied after the stages above it are undone, with both of its lists.
+        if (_stage == 0)
+        {
+            if (stages[0].objectsToActivate.Length > 0)
+            {
+                for (int j = 0; j < stages[0].objectsToActivate.Length; j++)
+                {
+                    if (stages[0].objectsToActivate[j])
+                    {
+                        stages[0].objectsToActivate[j].SetActive(true);
+                    }
+                }
+            }
+            if (stages[0].objectsToDeactivate.Length > 0)
+            {
+                for (int j = 0; j < stages[0].objectsToDeactivate.Length; j++)
+                {
+                    if (stages[0].objectsToDeactivate[j])
+                    {
+                        stages[0].objectsToDeactivate[j].SetActive(false);
                     }
                 }
             }

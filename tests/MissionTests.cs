@@ -196,27 +196,35 @@ public class MissionTests : EngineTest
     {
         var floors = Enumerable.Range(0, 3).Select(i => Make("Floor " + i, null, false)).ToArray();
         var scaffold = Make("Scaffold");
+        var sign = Make("Sign");
         var building = Prefab("Building", typeof(BuildingScript)).GetComponent<BuildingScript>();
         building.stages = new[] {
-            new BuildingScript.Stage { objectsToActivate = new[] { floors[0] } },
+            new BuildingScript.Stage { objectsToActivate = new[] { floors[0] }, objectsToDeactivate = new[] { sign } },
             new BuildingScript.Stage { objectsToActivate = new[] { floors[1] } },
             new BuildingScript.Stage { objectsToActivate = new[] { floors[2] }, objectsToDeactivate = new[] { scaffold } } };
         building.gameObject.SetActive(true);
-        bool[] State() { return floors.Select(f => f.activeSelf).Append(scaffold.activeSelf).ToArray(); }
+        bool[] State() { return floors.Select(f => f.activeSelf).Append(scaffold.activeSelf).Append(sign.activeSelf).ToArray(); }
 
         building.SetStage(0);
-        Assert.Equal(new[] { true, false, false, true }, State());
+        Assert.Equal(new[] { true, false, false, true, false }, State());
         building.NextStage();
-        Assert.Equal(new[] { true, true, false, true }, State());
+        Assert.Equal(new[] { true, true, false, true, false }, State());
         building.FullStage();
-        Assert.Equal(new[] { true, true, true, false }, State());
+        Assert.Equal(new[] { true, true, true, false, false }, State());
         building.NextStage();
         Assert.Equal(2, building.currentStage);
         building.PreviousStage();
-        Assert.Equal(new[] { true, true, false, true }, State());
+        Assert.Equal(new[] { true, true, false, true, false }, State());
         Assert.Equal(1, building.currentStage);
         building.ResetStage();
-        Assert.Equal(new[] { true, false, false, true }, State());
+        Assert.Equal(new[] { true, false, false, true, false }, State());
+        Assert.Equal(0, building.currentStage);
+
+        // Going back to stage 0 undoes the stages above it.
+        building.FullStage();
+        building.PreviousStage();
+        building.PreviousStage();
+        Assert.Equal(new[] { true, false, false, true, false }, State());
         Assert.Equal(0, building.currentStage);
     }
 
