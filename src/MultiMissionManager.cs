@@ -228,7 +228,7 @@ public class MultiMissionManager : MonoBehaviour
         } else
         {
             progress = 1;
-            curProggess = (thisMission.progressToFinish >= progress) ? missionIndex + 1 : currentProgress;
+            curProggess = currentProgress;
             if (Debug.isDebugBuild) Debug.Log("Current Mission: " + (missionIndex + 1) + "/" + progress + "\nProgress: " + currentProgress + "/" + thisMission.progressToFinish);
         }
         MissionProgress.text = "Progress: " + curProggess + "/" + thisMission.progressToFinish;

@@ -108,6 +108,7 @@ public class MissionTests : EngineTest
         StartLevel(1);
         ActionDone("any");
         ActionDone("any");
+        Assert.Equal("Progress: 2/3", Scenes.progress.text);
         Assert.False(Scenes.winPanel.activeSelf);
         ActionDone("any");
         Assert.True(Scenes.winPanel.activeSelf);
