@@ -264,10 +264,9 @@ public class NMultiMission : MonoBehaviour
         {
             for (int i = 0; i < _count; i++)
             {
-                if (currentMission.specialMission.mission.listPositionName[i] != string.Empty && currentMission.specialMission.mission.listObjects[i] != null)
+                if (currentMission.specialMission.mission.listPositionName[i] != string.Empty && currentMission.specialMission.mission.listObjects[i] != null && _points[i] != null)
                 {
-                    // _points is ordered by key, then by hierarchy order. So index i matches
-                    // listPositionName[i] only when each listed name matches exactly one child.
+                    // _points[i] is the first child named listPositionName[i].
                     _objects[i].transform.position = _points[i].position;
                     _objects[i].transform.localRotation = _points[i].localRotation;
                 }
@@ -362,13 +361,15 @@ public class NMultiMission : MonoBehaviour
         {
             for (int i = 0; i < _children.Count; i++)
             {
-                // Duplicate names add every matching child, which shifts the indexes of the points
-                // after them.
+                // Only the first matching child is taken, and a name with no match keeps its place
+                // as null, so the point at index j belongs to _keys[j].
                 if (_children[i].name == _keys[j])
                 {
                     tempFindPoints.Add(_children[i]);
+                    break;
                 }
             }
+            if (tempFindPoints.Count == j) tempFindPoints.Add(null);
         }
         _children = tempFindPoints;
         return _children.ToArray();

@@ -8,7 +8,7 @@ using static Inspector;
 public class MissionTests : EngineTest
 {
     GameObject holder, pipe, slot, placed, excavatorModel, craneModel, circle, firstFloor;
-    Transform playerPoint, finishPoint;
+    Transform playerPoint, finishPoint, spot, crate;
     NMultiMission firstLocation, secondLocation;
 
     // The example's game scene with two locations run by MultiMissionManager: a plain warm-up
@@ -18,7 +18,10 @@ public class MissionTests : EngineTest
         Scenes.Game();
         Scenes.audio.GetComponent<MissionManager>().useNewMissionManager = true;
         var baseA = Make("Base A", null, true, typeof(BaseScript)).At(100, 0, 0);
-        playerPoint = Make("PlayerPoint", Make("Points", baseA.transform).transform).At(0, 0, 5).transform;
+        var points = Make("Points", baseA.transform).transform;
+        playerPoint = Make("PlayerPoint", points).At(0, 0, 5).transform;
+        spot = Make("Spot", points).At(0, 0, 7).transform;
+        Make("Spot", points).At(0, 0, 9);
         var baseB = Make("Base B", null, true, typeof(BaseScript)).At(100, 0, 100);
         finishPoint = Make("Finish", baseB.transform).At(0, 0, 10).transform;
         excavatorModel = Make("Excavator Model", baseB.transform, false);
@@ -47,6 +50,8 @@ public class MissionTests : EngineTest
         special.namePlacedObject = "Placed";
         special.keys = new[] { "hook{0}", "place{0}" };
         special.descriptions = new[] { "Hook pipe {0}", "Place pipe {0}" };
+        special.listPositionName = new[] { "", "Spot" };
+        special.listObjects = new[] { Make("Unplaced").transform, crate = Make("Crate").transform };
 
         firstFloor = Make("Floor 1", null, false);
         var building = Make("Building", null, true, typeof(BuildingScript)).GetComponent<BuildingScript>();
@@ -78,6 +83,7 @@ public class MissionTests : EngineTest
         StartLevel(2);
         Assert.Same(secondLocation, MultiMissionManager.instance.currentLocation);
         Assert.Equal(playerPoint.position, Player.position);
+        Assert.Equal(spot.position, crate.position);
         Assert.True(firstFloor.activeSelf);
         Assert.True(excavatorModel.activeSelf);
         Assert.False(craneModel.activeSelf);
