@@ -105,8 +105,8 @@ public class CarAI : MonoBehaviour
             return;
         }
 
-        // Any speed other than the default, such as zero from an obstacle or an action, schedules
-        // one restore; waitForMove keeps it to a single pending coroutine.
+        // Any speed other than the default, such as zero from an obstacle, schedules one restore;
+        // waitForMove keeps it to a single pending coroutine and holds it off during an action.
         if (speed != defSpeed && !waitForMove)
         {
             waitForMove = true;
@@ -208,13 +208,13 @@ public class CarAI : MonoBehaviour
 
     /// <summary>
     /// Makes up to 10 random picks; if every pick is preNode while dontBackTrack is set, null is
-    /// returned and the car deactivates next frame.
+    /// returned and the car deactivates next frame. A node with no way on deactivates the car.
     /// </summary>
     public GameObject FindNewNode()
     {
         int tries = 10;
         possibleNodes = curNode.GetComponent<Waypoint>().possibleNodes;
-        if (dontBackTrack && possibleNodes.Length == 0)
+        if (possibleNodes.Length == 0)
         {
             this.gameObject.SetActive(false);
             return preNode;
@@ -255,7 +255,9 @@ public class CarAI : MonoBehaviour
         // Speed 2 afterwards differs from defSpeed, so Update later restores the default after
         // another 2 seconds.
         speed = 0;
+        waitForMove = true;
         yield return new WaitForSeconds(UnityEngine.Random.Range(3, 12));
+        waitForMove = false;
         speed = 2;
     }
 }

@@ -112,6 +112,12 @@ public class HelperTests : EngineTest
         EngineHost.Step(1f);
         Assert.NotEqual(stopped, car.transform.position);
 
+        // A node with no way on turns the car off.
+        car.curNode.GetComponent<Waypoint>().possibleNodes = new GameObject[0];
+        car.transform.position = car.curNode.transform.position;
+        EngineHost.Step(0.04f);
+        Assert.False(car.gameObject.activeSelf);
+
         // Cars far from the player go back to the pool.
         Managers.Bots.max_objects = 0;
         Player.position = new Vector3(1000, 0, 1000);
