@@ -107,7 +107,7 @@ public class PoliceManager : MonoBehaviour
         var index = -1;
         GameObject bot;
 
-        do
+        while (index < Mathf.Min(maxNumberOfBots[maxBotIndex] - 1, bots.Length - 1))
         {
             index++;
             bot = bots[index];
@@ -116,7 +116,7 @@ public class PoliceManager : MonoBehaviour
             {
                 return bot;
             }
-        } while (index < Mathf.Min(maxNumberOfBots[maxBotIndex] - 1, bots.Length - 1));
+        }
 
         Debug.Log("There is no vacant bot to spawn");
         return null;

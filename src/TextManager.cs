@@ -40,7 +40,7 @@ public class TextManager : MonoBehaviour, IManager
         if(missionText == null || missionText.Length == 0)
         {
             // The blank lines group the texts. Each entry becomes one mission, in order, starting
-            // at mission 1.
+            // at mission 1, and the list is repeated once for the missions after it.
             string[] strings = new string[]
         {
             "Load 3 tubes to the truck.",
@@ -90,7 +90,7 @@ public class TextManager : MonoBehaviour, IManager
 
             for (int i = 0; i < strings.Length; i++)
             {
-                missionText[i] = new TextList(strings[i]);
+                missionText[strings.Length + i] = new TextList(strings[i]);
             }
         }        
     }
