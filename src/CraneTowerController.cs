@@ -114,7 +114,8 @@ public class CraneTowerController : MonoBehaviour {
     {
         if (enable)
         {
-            hydraulicSound.Play();
+            // Play restarts the clip, so it is called only when the sound is not playing yet.
+            if (!hydraulicSound.isPlaying) hydraulicSound.Play();
 
         }
         else

@@ -51,9 +51,9 @@ public class ExcavatorController : MonoBehaviour {
 	}
 
 	void Start () {
-		initialHoleArmAngle = holeArm.rotation.z;
-		initialSmallArmAngle = smallArm.rotation.z;
-		initialScoopAngle = scoop.rotation.z;
+		initialHoleArmAngle = (holeArm.localEulerAngles.z > 180) ? holeArm.localEulerAngles.z - 360 : holeArm.localEulerAngles.z;
+		initialSmallArmAngle = (smallArm.localEulerAngles.z > 180) ? smallArm.localEulerAngles.z - 360 : smallArm.localEulerAngles.z;
+		initialScoopAngle = (scoop.localEulerAngles.z > 180) ? scoop.localEulerAngles.z - 360 : scoop.localEulerAngles.z;
 		currentHydraulicStatus = false;
 	}
 
@@ -63,6 +63,7 @@ public class ExcavatorController : MonoBehaviour {
 			ApllyTrackOffset();
 			GetComponent<Rigidbody>().isKinematic = false;
 			HydraulicSound(false);
+			currentHydraulicStatus = false;
 			return;
 		}
 		// Below 0.3 speed the body freezes as kinematic. In this class, only the branch above
@@ -131,7 +132,7 @@ public class ExcavatorController : MonoBehaviour {
 	private void ApllyTrackOffset() {
 		float moveVertical = CrossPlatformInputManager.GetAxis("ExcavatorMovingVertical");
 		float moveHorizontal = CrossPlatformInputManager.GetAxis("ExcavatorMovingHorizontal");
-		if (moveVertical > 0.0f || GetComponent<Rigidbody>().velocity.magnitude > 0.03f) {
+		if (moveVertical > 0.0f || Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward) > 0.03f) {
 			leftTrack.mainTextureOffset += new Vector2(0f, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
 			rightTrack.mainTextureOffset += new Vector2(0f, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
 		} else if (moveVertical < 0.0f || GetComponent<Rigidbody>().velocity.magnitude > 0.03f) {

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
-/// Drives the body only in NonDrive, in physics steps.
+/// Drives the body only outside NonDrive, in physics steps.
 /// </summary>
 public class ExcavatorMoving : MonoBehaviour {
 
@@ -19,7 +19,7 @@ public class ExcavatorMoving : MonoBehaviour {
 	}
 
 	void FixedUpdate () {
-		if (Managers.Player.driveRegime != PlayerManager.PlayerState.NonDrive) return;
+		if (Managers.Player.driveRegime == PlayerManager.PlayerState.NonDrive) return;
 		forwardRear = CrossPlatformInputManager.GetAxis("ExcavatorMovingVertical");
 		leftRight = CrossPlatformInputManager.GetAxis("ExcavatorMovingHorizontal");
 

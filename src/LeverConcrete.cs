@@ -22,8 +22,8 @@ public class LeverConcrete : MonoBehaviour
 
     /// <summary>
     /// Acts only on frames where the value differs from the last recorded one. The lever starts at
-    /// 1. A change that lands below 0.5 while armed fires the event once and disarms; any other
-    /// change re-arms.
+    /// 1. A change that lands below 0.5 while armed fires the event once and disarms; a change to
+    /// 0.5 or above re-arms.
     /// </summary>
     void Update()
     {
@@ -40,7 +40,7 @@ public class LeverConcrete : MonoBehaviour
         }
         else 
         {
-            firstPush = true;
+            firstPush = result >= 0.5f;
             leverValueCurrent = result;
         }
     }

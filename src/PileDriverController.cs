@@ -154,6 +154,7 @@ public class PileDriverController : MonoBehaviour {
             ApllyTrackOffset();
             GetComponent<Rigidbody>().isKinematic = false;
             HydraulicSound(false);
+            currentHydraulicStatus = false;
             return;
         }
         else
@@ -311,7 +312,7 @@ public class PileDriverController : MonoBehaviour {
     {
         float hv = CrossPlatformInputManager.GetAxis("PileDriverMovingVertical");
         float gv= CrossPlatformInputManager.GetAxis("PileDriverMovingHorizontal");
-        if (hv > 0 || GetComponent<Rigidbody>().velocity.magnitude > 0.03f)
+        if (hv > 0 || Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward) > 0.03f)
         {
             leftTrack.mainTextureOffset += new Vector2(0, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
             rightTrack.mainTextureOffset += new Vector2(0, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);

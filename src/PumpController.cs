@@ -244,7 +244,8 @@ public class PumpController : MonoBehaviour
 
     float ApllyCurving(Transform rotator, float input, float speed, bool xAxis, bool yAxis, bool zAxis, float minAngle, float maxAngle, ArmInput armInput)
     {
-        Vector3 axis = Vector3.zero;
+        // An arm with no axis flag turns about x.
+        Vector3 axis = Vector3.right;
         float currentSpeed = speed;
         if (xAxis)
             axis = Vector3.right;
@@ -255,7 +256,6 @@ public class PumpController : MonoBehaviour
 
         if (input == 1.0f)
         {
-            playHydraulicSound = true;
             if (!armInput.canMoveUp)
                 currentSpeed = 0f;
         }
@@ -263,7 +263,6 @@ public class PumpController : MonoBehaviour
         {
             // A value of 0 means lower, so the step is reversed.
             currentSpeed = currentSpeed * -1;
-            playHydraulicSound = true;
             if (!armInput.canMoveDown)
                 currentSpeed = 0f;
         }
@@ -278,14 +277,17 @@ public class PumpController : MonoBehaviour
         Vector3 eulerAngle = rotator.localEulerAngles;
         // The code rotates first, then measures, and undoes the step if it leaves the limits. If
         // the arm already sits outside the limits, every step is undone.
-        rotator.Rotate(Vector3.right, currentSpeed);
+        rotator.Rotate(axis, currentSpeed);
 
         // The sign follows the side of the parent's forward axis that the arm's up points to.
         float curAngle = DirectionAngle(armInput.parent.up, rotator.up, Vector3.Cross(armInput.parent.right, armInput.parent.up));
         if (curAngle < minAngle || curAngle > maxAngle)
         {
-            playHydraulicSound = false;
-            rotator.Rotate(Vector3.right, -1 * currentSpeed);
+            rotator.Rotate(axis, -1 * currentSpeed);
+        }
+        else if (currentSpeed != 0f)
+        {
+            playHydraulicSound = true;
         }
 
         return input;
@@ -318,7 +320,7 @@ public class PumpController : MonoBehaviour
             else
                 hydraulicSound.Stop();
 
-            currentHydraulicStatus = playHydraulicSound;
+            currentHydraulicStatus = enable;
         }
     }
 

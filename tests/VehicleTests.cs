@@ -86,10 +86,12 @@ public class VehicleTests : EngineTest, IDisposable
         var ground = Make("Ground In Scoop", scoop.transform, false);
         var effect = Make("Effect", null, true, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
         var armBar = Bar();
+        var smallArm = Make("Small Arm");
+        smallArm.transform.localRotation = Quaternion.Euler(0, 0, 20);
         Material left = new Material(), right = new Material();
         AudioSource sound = Hydraulics(excavator);
         var controller = excavator.GetComponent<ExcavatorController>().Set("tower", tower.transform).Set("holeArm", holeArm.transform)
-            .Set("smallArm", Make("Small Arm").transform).Set("scoop", scoop.transform).Set("holeArmControls", armBar).Set("smallArmControls", Bar())
+            .Set("smallArm", smallArm.transform).Set("scoop", scoop.transform).Set("holeArmControls", armBar).Set("smallArmControls", Bar(1))
             .Set("scoopControls", Bar()).Set("leftTrack", left).Set("rightTrack", right).Set("hydraulicSound", sound);
         var scoopController = excavator.GetComponent<ScoopController>().Set("scoop", scoop).Set("excavator", excavator.transform)
             .Set("ground", ground).Set("groundEffect", effect);
@@ -111,6 +113,8 @@ public class VehicleTests : EngineTest, IDisposable
         Assert.True(sound.isPlaying);
         EngineHost.Step(4f);
         Assert.InRange(Signed(holeArm.transform.localEulerAngles.z), 30f, 30.3f);
+        // A joint's limits are centred on its starting angle.
+        Assert.InRange(Signed(smallArm.transform.localEulerAngles.z), 50f, 50.3f);
         Assert.False(sound.isPlaying);
         armBar.value = 0;
         EngineHost.Step(1f);
@@ -147,7 +151,6 @@ public class VehicleTests : EngineTest, IDisposable
         Assert.False(excavator.GetComponent<Rigidbody>().isKinematic);
 
         var body = Make("Body", null, true, typeof(Rigidbody), typeof(ExcavatorMoving));
-        Managers.Player.ChangeDriveRegime(PlayerManager.PlayerState.NonDrive);
         CrossPlatformInputManager.SetAxis("ExcavatorMovingVertical", 1);
         EngineHost.Step(1f);
         CrossPlatformInputManager.SetAxis("ExcavatorMovingVertical", 0);
@@ -237,7 +240,11 @@ public class VehicleTests : EngineTest, IDisposable
 
         TurnTower("CraneTowerHorizontal", tower.transform);
         Assert.True(sound.isPlaying);
-        EngineHost.Step(6f);
+        // Moving on does not restart the clip.
+        float started = sound.Get<float>("startedAt");
+        EngineHost.Step(1f);
+        Assert.Equal(started, sound.Get<float>("startedAt"));
+        EngineHost.Step(5f);
         Assert.InRange(trolley.transform.localPosition.z, 10f, 10.1f);
         Assert.InRange(anchor.transform.position.y - ropeEnd.transform.position.y, 8f, 8.1f);
         Assert.Equal(ropeEnd.transform.position, hookModel.transform.position);
@@ -334,6 +341,9 @@ public class VehicleTests : EngineTest, IDisposable
         var arm = Make("Arm", tower.transform, true, typeof(DetectCollision));
         arm.AddComponent<BoxCollider>().isTrigger = true;
         arm.GetComponent<DetectCollision>().arm = arm;
+        var tip = Make("Tip", tower.transform);
+        var tipFrame = Make("Tip Frame", tower.transform);
+        tipFrame.transform.localRotation = Quaternion.Euler(0, -90, 0);
         var hose = Make("Hose", null, true).At(0, 10, 0);
         hose.transform.rotation = Quaternion.Euler(40, 0, 0);
         var spray = Make("Spray", null, false);
@@ -341,7 +351,8 @@ public class VehicleTests : EngineTest, IDisposable
         AudioSource sound = Hydraulics(pump);
         pump.GetComponent<PumpController>().Set("tower", tower.transform).Set("concreteSpray", spray).Set("concreteHose", hose.transform)
             .Set("hoseEnd", hose.transform).Set("speedTower", 10f).Set("speedHose", 5f).Set("objectOnConcreteLayer", (LayerMask)(1 << 8)).Set("hydraulicSound", sound)
-            .Set("armsInputs", new[] { new ArmInput { arm = arm.transform, parent = tower.transform, input = armBar, xRotAxis = true, minAngle = -10, maxAngle = 45, speed = 30 } });
+            .Set("armsInputs", new[] { new ArmInput { arm = arm.transform, parent = tower.transform, input = armBar, xRotAxis = true, minAngle = -10, maxAngle = 45, speed = 30 },
+                new ArmInput { arm = tip.transform, parent = tipFrame.transform, input = Bar(1), zRotAxis = true, minAngle = -10, maxAngle = 45, speed = 30 } });
         var slab = Make("Slab", null, true, typeof(Concrete)).At(0, -5, 0);
         slab.layer = 8;
         slab.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
@@ -355,6 +366,9 @@ public class VehicleTests : EngineTest, IDisposable
         Assert.True(sound.isPlaying);
         EngineHost.Step(2f);
         Assert.InRange(Signed(arm.transform.localEulerAngles.x), 44.4f, 45f);
+        // An arm set to its z axis turns about it.
+        Assert.Equal((0f, 0f), (tip.transform.localEulerAngles.x, tip.transform.localEulerAngles.y));
+        Assert.InRange(tip.transform.localEulerAngles.z, 44.4f, 45f);
         armBar.value = 0;
         EngineHost.Step(0.5f);
         Assert.InRange(Signed(arm.transform.localEulerAngles.x), 29.5f, 30.5f);
@@ -398,6 +412,9 @@ public class VehicleTests : EngineTest, IDisposable
         site.AddComponent<BoxCollider>().Set("isTrigger", true).size = new Vector3(5, 5, 5);
         mixer.SetActive(true);
         EngineHost.Frame(0.02f);
+        int clicks = 0;
+        Action<bool> onLever = pulled => clicks++;
+        Messenger<bool>.AddListener("CONCRETE_LEVER_CLICKED", onLever);
 
         lever.value = 0.3f;
         EngineHost.Frame(0.02f);
@@ -408,5 +425,13 @@ public class VehicleTests : EngineTest, IDisposable
         lever.value = 0.4f;
         EngineHost.Frame(0.02f);
         Assert.True(particles.activeSelf);
+
+        // Dragging on below 0.5 is the same pull.
+        lever.value = 0.3f;
+        EngineHost.Frame(0.02f);
+        lever.value = 0.2f;
+        EngineHost.Frame(0.02f);
+        Messenger<bool>.RemoveListener("CONCRETE_LEVER_CLICKED", onLever);
+        Assert.Equal(2, clicks);
     }
 }
