@@ -138,7 +138,7 @@ public class AudioManager : MonoBehaviour, IManager
     private AudioSource CreateNew()
     {
         // The prefab must carry an AudioSource, or PlayMusic fails on null.
-        var go = Instantiate(vacantAudioPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+        var go = Instantiate(vacantAudioPrefab, Vector3.zero, Quaternion.identity);
         go.transform.SetParent(audioSources2D.transform);
         return go.GetComponent<AudioSource>();
     }

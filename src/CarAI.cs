@@ -221,7 +221,7 @@ public class CarAI : MonoBehaviour
         }
         while (newNode == null && tries-- > 0)
         {
-            newNode = possibleNodes[(int)UnityEngine.Random.Range(0, possibleNodes.Length)];
+            newNode = possibleNodes[UnityEngine.Random.Range(0, possibleNodes.Length)];
             if (dontBackTrack && newNode == preNode)
                 newNode = null;
         }

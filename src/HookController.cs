@@ -43,7 +43,7 @@ public class HookController : MonoBehaviour
             if (objectAttached == null)
             {
                 // The copy appears 0.9 units below the hook.
-                objectAttached = Instantiate(objectToGrabb, hook.transform.position - 0.9f * Vector3.up, Quaternion.identity) as GameObject;
+                objectAttached = Instantiate(objectToGrabb, hook.transform.position - 0.9f * Vector3.up, Quaternion.identity);
                 // NameToLayer returns -1 for an unknown name, so cargoLayer must name an existing
                 // layer.
                 objectAttached.layer = LayerMask.NameToLayer(cargoLayer);

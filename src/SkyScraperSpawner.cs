@@ -47,7 +47,7 @@ public class SkyScraperSpawner : MonoBehaviour
 
             for (int i = currentFloor; i < _count; i++)
             {
-                _temp = (GameObject) Instantiate(Floors[index], Vector3.zero, Floors[index].transform.rotation);
+                _temp = Instantiate(Floors[index], Vector3.zero, Floors[index].transform.rotation);
                 _temp.transform.parent = parent;
                 _temp.transform.localScale = Floors[index].transform.localScale;
                 _temp.transform.localPosition = _localPos;
