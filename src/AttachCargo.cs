@@ -19,7 +19,7 @@ public class AttachCargo : MonoBehaviour
         if (other.CompareTag(tagOfEnteredCollider))
         {
             // Disables itself when selfDestruction is set, otherwise stays active.
-            gameObject.SetActive(selfDestruction ? false : true);
+            gameObject.SetActive(!selfDestruction);
         }
     }
 }

@@ -152,8 +152,6 @@ public class CraneController : MonoBehaviour
         trossLength = hook.position.y > trossAnchor.position.y ? -trossLength : trossLength;
 
         trossDist = trossLength;
-        float scrollValue;
-        scrollValue = hook.position.y;
         // A value of 0 lowers by growing the rope's y scale one unit per second; 1 raises until
         // length reaches 0.
         if (hookCraneControl.value==0f && trossLength < maxTrosLength)

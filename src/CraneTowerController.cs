@@ -88,8 +88,6 @@ public class CraneTowerController : MonoBehaviour {
         // This is negative when the hook model is above the anchor.
         trossLength = hookModel.position.y > trossAnchor.position.y ? -trossLength : trossLength;
         testLength = trossLength;
-        float scrollValue;
-        scrollValue = hookModel.position.y;
         if (inputValue == 0f && trossLength < hook.maxLength)
         {
             tross.localScale += hook.speed * Vector3.up * Time.deltaTime;

@@ -335,8 +335,7 @@ public class MissionManager : MonoBehaviour, IManager
             MultiMissionManager.instance.DeactivateMissionObjects();
         else
         {
-            int length = 0;
-            length = thisMission.objectsToDeactivate.Length;
+            int length = thisMission.objectsToDeactivate.Length;
             if (length > 0)
             {
                 for (int i = 0; i < length; i++)

@@ -217,7 +217,7 @@ public class MultiMissionManager : MonoBehaviour
     public void ChangeMissionProgress(int param)
     {
         currentProgress += param;
-        int progress = thisMission.progressToFinish;
+        int progress;
         if (NMultiMission.currentMission.specialMission.mission != null && thisSpecialMission != null)
         {
             progress = thisMission.specialMission.mission.tasks.Length;

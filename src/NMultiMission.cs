@@ -371,7 +371,6 @@ public class NMultiMission : MonoBehaviour
             }
             if (tempFindPoints.Count == j) tempFindPoints.Add(null);
         }
-        _children = tempFindPoints;
-        return _children.ToArray();
+        return tempFindPoints.ToArray();
     }
 }

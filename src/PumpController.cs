@@ -274,7 +274,6 @@ public class PumpController : MonoBehaviour
         // The speed is turned into degrees for this step. For example, 30 × 0.02 s gives 0.6°.
         currentSpeed = currentSpeed * Time.deltaTime;
 
-        Vector3 eulerAngle = rotator.localEulerAngles;
         // The code rotates first, then measures, and undoes the step if it leaves the limits. If
         // the arm already sits outside the limits, every step is undone.
         rotator.Rotate(axis, currentSpeed);

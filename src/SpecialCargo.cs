@@ -54,7 +54,7 @@ public class SpecialCargo : MonoBehaviour
             if (cargos[i])
             {
                 // Only the selected cargo stays active. An index out of range hides them all.
-                cargos[i].SetActive((i == enumCargo.index) ? true : false);
+                cargos[i].SetActive(i == enumCargo.index);
             }
         }
     }

@@ -131,7 +131,6 @@ public class SpecialMission : MonoBehaviour {
     void Set_unloading(){
 
         int countTasks = listToMoveCargo.Length * keys.Length;
-        int countIteration = keys.Length;
 
         tasks = new SMission[countTasks];
         // заранее создаём экземпляры SMission
@@ -319,8 +318,7 @@ public class SpecialMission : MonoBehaviour {
                 prepareList.Add(getParent ? childList[i].parent : childList[i]);
             }
         }
-        childList = prepareList.ToArray();
-        return childList;
+        return prepareList.ToArray();
     }
 
 }

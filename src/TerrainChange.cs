@@ -14,7 +14,6 @@ public class TerrainChange : MonoBehaviour
 
         List<TreeInstance> allTree = new List<TreeInstance>();
 
-        TreeInstance[] treeInstance = terrainData.treeInstances;
         for (int i = terrainData.treeInstanceCount - 1; i > 0; i--)
         {
             // Trees at indices that are multiples of three are dropped. Of indices 1–6, it keeps
