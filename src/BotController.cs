@@ -8,7 +8,7 @@ public class BotController : MonoBehaviour, IManager
 {
     public GameObject[] nodes;
     /// <summary>
-    /// Serves as the "no node yet" distance in GetClosedNode and extends the downward raycast,
+    /// Serves as the "no node yet" distance in GetClosestNode and extends the downward raycast,
     /// giving 1500 units in total.
     /// </summary>
     private const float _aux_height = 1000f;
@@ -188,7 +188,7 @@ public class BotController : MonoBehaviour, IManager
             tempVector.Set(rnd.x, 0, rnd.y);
             // The sample snaps to the nearest spawn node and is raised 3 units, so the ray starts
             // above the ground.
-            Vector3 node = GetClosedNode(tempVector + player.position) + Vector3.up * 3;
+            Vector3 node = GetClosestNode(tempVector + player.position) + Vector3.up * 3;
             Ray ray = new Ray(node, -Vector3.up);
             Physics.Raycast(ray, out hit, 500f + _aux_height, layer_mask);
             // A miss leaves collider null and is rejected. A hit also sets currentBotSet, which
@@ -198,7 +198,7 @@ public class BotController : MonoBehaviour, IManager
         }
         return hit.point;
     }
-    Vector3 GetClosedNode (Vector3 circle_position)
+    Vector3 GetClosestNode (Vector3 circle_position)
     {
         // Nodes 1000 units or more away are never chosen. If none is nearer, posNode keeps the
         // previous call's value.

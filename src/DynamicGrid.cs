@@ -16,9 +16,9 @@ public class DynamicGrid : MonoBehaviour {
 		GridLayoutGroup grLayGroup = GetComponent<GridLayoutGroup>();
 		// Integer division: rows and constraintCount must be non-zero. For a 500x1000 rect, 4 rows
 		// and 5 columns: min(400/4, 800/5) = 100.
-		int rows = (int)(rTrans.rect.height * percentOfCells) / this.rows;
-		int collums = (int)(rTrans.rect.width * percentOfCells) / grLayGroup.constraintCount;
-		int cellSize = Mathf.Min(rows, collums);
+		int cellHeight = (int)(rTrans.rect.height * percentOfCells) / rows;
+		int cellWidth = (int)(rTrans.rect.width * percentOfCells) / grLayGroup.constraintCount;
+		int cellSize = Mathf.Min(cellHeight, cellWidth);
 		grLayGroup.cellSize = new Vector2(cellSize, cellSize);
 		
 		// The example gives offset = (int)(100 / 24) = 4, so spacing is 12.

@@ -17,10 +17,10 @@ public class KostilBody : MonoBehaviour {
 	{
 		currentVel = SelfRigidbody.velocity;
 		// Unity stops coroutines on disable, so each enable starts one fresh loop.
-		StartCoroutine (updte ());
+		StartCoroutine (LimitVelocityChange ());
 	}
 	
-	private IEnumerator updte(){
+	private IEnumerator LimitVelocityChange(){
 		while (true) {
 			curentVelosVector3 = SelfRigidbody.velocity;
 			yield return new WaitForFixedUpdate();

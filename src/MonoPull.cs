@@ -10,8 +10,8 @@ public class MonoPull : MonoBehaviour
 {
     public static MonoPull Instance;
 
-    private Dictionary<string, List<PullNode>> hash;
-    private Dictionary<string, GameObject> aux;
+    private Dictionary<string, List<PullNode>> pools;
+    private Dictionary<string, GameObject> templates;
 
     private class PullNode
     {
@@ -22,20 +22,20 @@ public class MonoPull : MonoBehaviour
     public void Init()
     {
         Instance = this;
-        hash = new Dictionary<string, List<PullNode>>();
-        aux = new Dictionary<string, GameObject>();
+        pools = new Dictionary<string, List<PullNode>>();
+        templates = new Dictionary<string, GameObject>();
 
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
 
             // Group names must be unique and each group needs at least one child, or Init throws.
-            hash.Add(child.name, new List<PullNode>());
-            aux.Add(child.name, child.GetChild(0).gameObject);
+            pools.Add(child.name, new List<PullNode>());
+            templates.Add(child.name, child.GetChild(0).gameObject);
 
             for (int j = 1; j < child.childCount; j++)
             {
-                hash[child.name].Add(new PullNode { obj = child.GetChild(j).gameObject });
+                pools[child.name].Add(new PullNode { obj = child.GetChild(j).gameObject });
             }
         }
     }
@@ -43,7 +43,7 @@ public class MonoPull : MonoBehaviour
     public GameObject Pop(string key)
     {
         // An exhausted pool grows by one clone of the template instead of failing.
-        PullNode node = hash[key].Find(x => !x.active);
+        PullNode node = pools[key].Find(x => !x.active);
 
         if (node == null)
         {
@@ -59,7 +59,7 @@ public class MonoPull : MonoBehaviour
     public void Return(GameObject obj, string key)
     {
         // Throws if the object is not in that key's list.
-        PullNode node = hash[key].Find(x => x.obj == obj);
+        PullNode node = pools[key].Find(x => x.obj == obj);
 
         node.active = false;
         node.obj.SetActive(false);
@@ -68,18 +68,18 @@ public class MonoPull : MonoBehaviour
     public void Return(GameObject obj)
     {
         // Searches every pool; throws if the object belongs to none.
-        var key = hash.First(x => x.Value.Find(y => y.obj == obj) != null).Key;
+        var key = pools.First(x => x.Value.Find(y => y.obj == obj) != null).Key;
 
         Return(obj, key);
     }
 
     PullNode Extend(string key)
     {
-        GameObject newObj = Instantiate(aux[key]);
-        newObj.transform.SetParent(aux[key].transform.parent);
+        GameObject newObj = Instantiate(templates[key]);
+        newObj.transform.SetParent(templates[key].transform.parent);
         PullNode newNode = new PullNode { obj = newObj };
 
-        hash[key].Add(newNode);
+        pools[key].Add(newNode);
         return newNode;
     }
 }

@@ -302,7 +302,7 @@ public class NMultiMission : MonoBehaviour
         }
     }
 
-    public void SetObjectState(List<GameObject> _list, bool _what)
+    public void SetObjectState(List<GameObject> _list, bool _active)
     {
         if (_list != null)
         {
@@ -310,7 +310,7 @@ public class NMultiMission : MonoBehaviour
             {
                 if (_list[i] != null)
                 {
-                    _list[i].gameObject.SetActive(_what);
+                    _list[i].gameObject.SetActive(_active);
                 }
             }
         }

@@ -310,22 +310,22 @@ public class PileDriverController : MonoBehaviour {
 
     private void ApllyTrackOffset ()
     {
-        float hv = CrossPlatformInputManager.GetAxis("PileDriverMovingVertical");
-        float gv= CrossPlatformInputManager.GetAxis("PileDriverMovingHorizontal");
-        if (hv > 0 || Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward) > 0.03f)
+        float moveVertical = CrossPlatformInputManager.GetAxis("PileDriverMovingVertical");
+        float moveHorizontal= CrossPlatformInputManager.GetAxis("PileDriverMovingHorizontal");
+        if (moveVertical > 0 || Vector3.Dot(GetComponent<Rigidbody>().velocity, transform.forward) > 0.03f)
         {
             leftTrack.mainTextureOffset += new Vector2(0, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
             rightTrack.mainTextureOffset += new Vector2(0, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
         }
-        else  if (hv < 0 || GetComponent<Rigidbody>().velocity.magnitude > 0.03f)
+        else  if (moveVertical < 0 || GetComponent<Rigidbody>().velocity.magnitude > 0.03f)
         {
             leftTrack.mainTextureOffset -= new Vector2(0, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
             rightTrack.mainTextureOffset -= new Vector2(0, -GetComponent<Rigidbody>().velocity.magnitude * Time.deltaTime);
         }
         // The steering axis scrolls the two tracks in opposite directions, so turning shows even
         // at a standstill.
-        leftTrack.mainTextureOffset -= new Vector2(0, gv*3 * Time.deltaTime);
-        rightTrack.mainTextureOffset += new Vector2(0, gv*3 * Time.deltaTime);
+        leftTrack.mainTextureOffset -= new Vector2(0, moveHorizontal*3 * Time.deltaTime);
+        rightTrack.mainTextureOffset += new Vector2(0, moveHorizontal*3 * Time.deltaTime);
     }
 
     private void FindDeformer()

@@ -19,10 +19,10 @@ public class URLButton : MonoBehaviour {
     {
         // Uses the first 15 characters. The identifier must be at least that long, or Substring
         // throws.
-        string bundle5symbols = bundle.Substring(0, 15);
+        string bundlePrefix = bundle.Substring(0, 15);
 
         // A prefix not listed leaves companyName as it was, which is null on first use.
-        switch (bundle5symbols)
+        switch (bundlePrefix)
         {
             case "com.alphaworkco":
                 companyName = "Alpha+Works";
