@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J1-J12: the menu and the game scenes of the example, played through the game's own entry points.
+// The menu and the game scenes of the example, played through the game's own entry points.
 public class GameSceneTests : EngineTest
 {
     static bool Open(GameObject levelButton)
@@ -19,7 +19,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J1_MenuOpensWithSavedProgress()
+    public void MenuOpensWithSavedProgress()
     {
         Load("Menu");
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentLevel"));
@@ -39,7 +39,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J2_SteeringChoiceReachesEveryVehicle()
+    public void SteeringChoiceReachesEveryVehicle()
     {
         Load("Menu");
         MenuManager.Data.SetSteeringType("Wheel");
@@ -65,7 +65,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J2_FirstRunTurnsAccelerometerAndWheelOff()
+    public void FirstRunTurnsAccelerometerAndWheelOff()
     {
         EngineHost.RegisterScene("Game", () =>
         {
@@ -81,7 +81,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J3_PickALevel()
+    public void PickALevel()
     {
         Load("Menu");
         Scenes.levelButtons[1].GetComponent<LevelButton>().Click();
@@ -95,7 +95,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J4_LevelStart()
+    public void LevelStart()
     {
         Time.timeScale = 0;
         int ads = GMHZ_Show.Instance.interstitialsShown;
@@ -118,7 +118,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J5_ProgressAndWin()
+    public void ProgressAndWin()
     {
         StartLevel(2);
         Player.position = Scenes.finishZones[1].transform.position;
@@ -140,7 +140,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J5_RulesOfProgress()
+    public void RulesOfProgress()
     {
         StartLevel(1);
         ActionDone("finish2");
@@ -162,7 +162,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J5_DeliveriesCountAsProgress()
+    public void DeliveriesCountAsProgress()
     {
         StartLevel(1);
         var dock = Inspector.Make("Dock", null, true, typeof(CargoDelivered)).At(50, 0, 0);
@@ -187,7 +187,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J6_Lose()
+    public void Lose()
     {
         StartLevel(1);
         var trap = Inspector.Make("Trap", null, true, typeof(LoseTrigger)).At(0, 0, 10);
@@ -201,7 +201,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J6_CargoCrashShowsTheOverlayFirst()
+    public void CargoCrashShowsTheOverlayFirst()
     {
         StartLevel(1);
         var cargo = Inspector.Make("Cargo", null, true, typeof(CargoCrash), typeof(Rigidbody)).At(0, 0, 30);
@@ -223,7 +223,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J6_CargoLeavingItsZoneLoses()
+    public void CargoLeavingItsZoneLoses()
     {
         StartLevel(1);
         var zone = Inspector.Make("Trailer Zone", null, true, typeof(LoseCargo));
@@ -238,7 +238,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J7_PauseAndResume()
+    public void PauseAndResume()
     {
         StartLevel(1);
         Image pauseImage = Scenes.pauseButton.GetComponent<Image>();
@@ -262,7 +262,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J8_RestartMenuAndNextLevel()
+    public void RestartMenuAndNextLevel()
     {
         StartLevel(1);
         GUIController first = Scenes.gui;
@@ -290,7 +290,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J9_CameraButton()
+    public void CameraButton()
     {
         StartLevel(1);
         var cameras = Scenes.mainCamera.GetComponent<RCCCamManager>();
@@ -301,7 +301,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J10_DriveAndOperateRegime()
+    public void DriveAndOperateRegime()
     {
         StartLevel(1);
         var cameras = Scenes.mainCamera.GetComponent<RCCCamManager>();
@@ -326,7 +326,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J11_MissionTextSlides()
+    public void MissionTextSlides()
     {
         StartLevel(1);
         Text text = Scenes.missionPanel.GetComponentInChildren<Text>();
@@ -344,7 +344,7 @@ public class GameSceneTests : EngineTest
     }
 
     [Fact]
-    public void J12_Navigator()
+    public void Navigator()
     {
         StartLevel(1);
         Assert.Equal(Scenes.checkpoints[0].transform.position, Scenes.navigator.transform.position);

@@ -11,12 +11,12 @@ using UnityStandardAssets.Utility;
 using Xunit;
 using static Inspector;
 
-// J22-J31: cargo helpers, traffic, police, sound, lights, daytime, rating, links, popups and the
+// Cargo helpers, traffic, police, sound, lights, daytime, rating, links, popups and the
 // small camera and object helpers.
 public class HelperTests : EngineTest
 {
     [Fact]
-    public void J22_CargoAndPlatformHelpers()
+    public void CargoAndPlatformHelpers()
     {
         var platform = Make("Platform").At(5, 1, 0);
         platform.transform.rotation = Quaternion.Euler(0, 90, 0);
@@ -81,7 +81,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J23_Traffic()
+    public void Traffic()
     {
         StartLevel(1);
         EngineHost.Step(1.1f);
@@ -127,7 +127,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J24_Police()
+    public void Police()
     {
         var ground = Make("Ground").At(0, -0.5f, 0);
         ground.layer = 8;
@@ -160,7 +160,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J25_Sound()
+    public void Sound()
     {
         StartLevel(1);
         var sources = Scenes.audio.audioSources2D.transform;
@@ -185,7 +185,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J26_Headlights()
+    public void Headlights()
     {
         var lamps = Prefab("Headlights", typeof(HeadLights)).GetComponent<HeadLights>();
         Light light = Make("Lamp", lamps.transform, true, typeof(Light)).GetComponent<Light>();
@@ -202,7 +202,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J27_DayAndNight()
+    public void DayAndNight()
     {
         var daytime = Make("Daytime", null, true, typeof(DaytimeManager)).GetComponent<DaytimeManager>();
         daytime.daySky = new Material();
@@ -218,7 +218,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J28_RatingWindow()
+    public void RatingWindow()
     {
         Application.bundleIdentifier = "com.deltaworkco.cranes";
         var window = Make("Rating Window", null, false);
@@ -262,7 +262,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J29_StoreLinks()
+    public void StoreLinks()
     {
         Application.bundleIdentifier = "com.bravoworkco.excavator";
         var links = Make("Links", null, true, typeof(URLButton), typeof(OpenUrl));
@@ -276,7 +276,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J30_FloatingText()
+    public void FloatingText()
     {
         Make("Main Camera", null, true, typeof(Camera)).At(0, 0, -10).tag = "MainCamera";
         var pool = Make("Pool", null, true, typeof(MonoPull)).GetComponent<MonoPull>();
@@ -305,7 +305,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J31_CameraHelpers()
+    public void CameraHelpers()
     {
         var target = Make("Target").At(0, 0, 0);
         var follower = Make("Follow Camera", null, false, typeof(SmoothFollow)).At(0, 20, -30);
@@ -337,7 +337,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J31_TimedObjects()
+    public void TimedObjects()
     {
         Load("Menu");
         MenuManager menu = Scenes.menuManager;
@@ -367,7 +367,7 @@ public class HelperTests : EngineTest
     }
 
     [Fact]
-    public void J31_ObjectHelpers()
+    public void ObjectHelpers()
     {
         var grid = Prefab("Grid", typeof(RectTransform), typeof(GridLayoutGroup), typeof(DynamicGrid));
         grid.GetComponent<RectTransform>().rect = new Rect(0, 0, 500, 1000);

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Inspector;
 
-// J13-J15: location missions, building stages and skyscraper floors.
+// Location missions, building stages and skyscraper floors.
 public class MissionTests : EngineTest
 {
     GameObject holder, pipe, slot, placed, excavatorModel, craneModel, circle, firstFloor;
@@ -77,7 +77,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J13_LocationMissions()
+    public void LocationMissions()
     {
         EngineHost.RegisterScene("Game", BuildLocations);
         StartLevel(2);
@@ -108,7 +108,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J13_PlainMissionIsOneSubTaskAndItsWinOpensTheNextLocation()
+    public void PlainMissionIsOneSubTaskAndItsWinOpensTheNextLocation()
     {
         EngineHost.RegisterScene("Game", BuildLocations);
         StartLevel(1);
@@ -122,7 +122,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J13_CrashAndLoseGoThroughTheLocations()
+    public void CrashAndLoseGoThroughTheLocations()
     {
         EngineHost.RegisterScene("Game", BuildLocations);
         StartLevel(2);
@@ -135,7 +135,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J13_LevelIsCountedAcrossLocations()
+    public void LevelIsCountedAcrossLocations()
     {
         EngineHost.RegisterScene("Game", BuildLocations);
         StartLevel(2);
@@ -148,7 +148,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J13_CopperTasksFollowCustomCount()
+    public void CopperTasksFollowCustomCount()
     {
         var cargo = Make("Cargo");
         var placedRoot = Make("Placed");
@@ -183,7 +183,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J13_BaseShowsVehiclesWhoseEveryFlagIsSet()
+    public void BaseShowsVehiclesWhoseEveryFlagIsSet()
     {
         var models = new[] { Make("Any"), Make("Truck"), Make("Truck and crane") };
         var station = Prefab("Base", typeof(BaseScript)).GetComponent<BaseScript>();
@@ -199,7 +199,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J14_BuildingStages()
+    public void BuildingStages()
     {
         var floors = Enumerable.Range(0, 3).Select(i => Make("Floor " + i, null, false)).ToArray();
         var scaffold = Make("Scaffold");
@@ -236,7 +236,7 @@ public class MissionTests : EngineTest
     }
 
     [Fact]
-    public void J15_SkyscraperFloors()
+    public void SkyscraperFloors()
     {
         var spawner = Prefab("Skyscraper", typeof(SkyScraperSpawner)).GetComponent<SkyScraperSpawner>();
         spawner.Floors = new[] { Make("Floor A", spawner.transform), Make("Floor B", spawner.transform).At(0, 0, 1) };

@@ -7,7 +7,7 @@ using UnityStandardAssets.CrossPlatformInput;
 using Xunit;
 using static Inspector;
 
-// J16-J21: the vehicles' controllers under the on-screen inputs.
+// The vehicles' controllers under the on-screen inputs.
 public class VehicleTests : EngineTest, IDisposable
 {
     readonly List<string> actions = new List<string>();
@@ -74,7 +74,7 @@ public class VehicleTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void J16_Excavator()
+    public void Excavator()
     {
         var excavator = Prefab("Excavator", typeof(Rigidbody), typeof(ScoopController), typeof(ExcavatorController));
         var tower = Make("Tower", excavator.transform);
@@ -158,7 +158,7 @@ public class VehicleTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void J17_MobileCrane()
+    public void MobileCrane()
     {
         var crane = Prefab("Crane", typeof(CraneController), typeof(TrosController), typeof(LineRenderer));
         var tower = Make("Tower", crane.transform);
@@ -220,7 +220,7 @@ public class VehicleTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void J18_TowerCrane()
+    public void TowerCrane()
     {
         var crane = Prefab("Tower Crane", typeof(CraneTowerController));
         var tower = Make("Tower", crane.transform);
@@ -258,7 +258,7 @@ public class VehicleTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void J19_PileDriver()
+    public void PileDriver()
     {
         var driver = Prefab("Pile Driver", typeof(Rigidbody), typeof(PileDriverController));
         var tower = Make("Tower", driver.transform);
@@ -334,7 +334,7 @@ public class VehicleTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void J20_ConcretePump()
+    public void ConcretePump()
     {
         var pump = Prefab("Concrete Pump", typeof(Rigidbody), typeof(PumpController));
         var tower = Make("Tower", pump.transform);
@@ -400,7 +400,7 @@ public class VehicleTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void J21_ConcreteMixer()
+    public void ConcreteMixer()
     {
         var mixer = Prefab("Concrete Mixer", typeof(ConcreteController));
         mixer.tag = "Player";
