@@ -212,7 +212,7 @@ public class GameSceneTests : EngineTest
         EngineHost.Step(0.04f);
         Assert.False(Scenes.cargoCrash.activeSelf);
 
-        var box = Inspector.Make("Box", null, true, typeof(BoxCollider)).At(0, 0, 30);
+        Inspector.Make("Box", null, true, typeof(BoxCollider)).At(0, 0, 30);
         cargo.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -6);
         EngineHost.Step(0.04f);
         Assert.True(Scenes.cargoCrash.activeSelf);
